@@ -13,7 +13,7 @@ sealed class DisplayOptionsDialog:Form
  public DisplayOptionsDialog()
  {
   Text="New Telrinor · Optionen";ClientSize=new Size(450,285);FormBorderStyle=FormBorderStyle.FixedDialog;MaximizeBox=false;MinimizeBox=false;StartPosition=FormStartPosition.CenterParent;BackColor=Color.FromArgb(12,27,38);ForeColor=Color.FromArgb(233,221,188);Font=new Font("Segoe UI",10);
-  Controls.Add(new Label{Text="FENSTER & SPIEL",Font=new Font("Georgia",16,FontStyle.Bold),ForeColor=Color.FromArgb(242,213,151),Location=new Point(26,28),AutoSize=true});
+  Controls.Add(new Label{Text="FENSTER & SPIEL",UseMnemonic=false,Font=new Font("Georgia",16,FontStyle.Bold),ForeColor=Color.FromArgb(242,213,151),Location=new Point(26,28),AutoSize=true});
   // If the saved size is not a preset, IndexOf returns −1, which is clamped to the first entry.
   Size current=DisplaySettings.Read();selected=Math.Max(0,Array.IndexOf(presets,current));UpdateResolutionText();
   var choices=new ContextMenuStrip{BackColor=Color.FromArgb(15,35,45),ForeColor=Color.FromArgb(240,225,190),ShowImageMargin=false};
