@@ -1,4 +1,7 @@
+using System.Diagnostics;
 using System.Drawing;
+using System.IO.Compression;
+using System.Net.Http;
 using System.Windows.Forms;
 namespace CaldaZa;
 
@@ -10,12 +13,18 @@ sealed class Launcher:Form
  readonly PlayButton play=new(){Text="Spielen"};
  readonly Button options=new(){Text="Optionen",FlatStyle=FlatStyle.Flat};
  readonly bool smokeTest,check;
+ /// <summary>
+ /// The update server serves news.txt, version.txt and game.zip; TELRINOR_SERVER overrides this address.
+ /// </summary>
+ const string DefaultServer="https://updates.telrinor.example/";
+ static readonly string Game=Path.Combine(Program.Home,"Game");
  public Launcher(bool smokeTest,bool check)
  {
   this.smokeTest=smokeTest;this.check=check;
   Text="New Telrinor";StartPosition=FormStartPosition.CenterScreen;BackColor=Color.FromArgb(12,27,38);ForeColor=Color.FromArgb(233,221,188);Font=new Font("Segoe UI",10);
   // The dialog saves the new size; the launcher takes it at once, the game at its next start.
   options.Click+=(_,_)=>{using var dialog=new DisplayOptionsDialog();if(dialog.ShowDialog(this)==DialogResult.OK)ApplyResolution(DisplaySettings.Read());};
+  play.Enabled=false;play.Click+=(_,_)=>{try{Process.Start(new ProcessStartInfo(Path.Combine(Game,"New Telrinor.exe")){WorkingDirectory=Game});Close();}catch(Exception error){MessageBox.Show(this,error.Message,"Spiel konnte nicht gestartet werden");}};
   Controls.AddRange(new Control[]{news,progress,status,play,options});ApplyResolution(DisplaySettings.Read());
  }
  /// <summary>
@@ -31,6 +40,32 @@ sealed class Launcher:Form
  static float Scale(Size size)=>Math.Min(size.Width/932f,size.Height/600f);
  public void ApplyResolution(Size size)=>ClientSize=FitResolution(size,Screen.FromControl(this).WorkingArea.Size,SizeFromClientSize(Size.Empty));
  public Size SizeFromClientSizeForCheck()=>SizeFromClientSize(Size.Empty);
+ /// <summary>
+ /// Loads the news, then brings the game up to date: a new version is downloaded and extracted beside
+ /// the game, which it replaces only once complete. An installed game stays playable when this fails.
+ /// </summary>
+ protected override async void OnShown(EventArgs e)
+ {
+  base.OnShown(e);if(check)return;
+  using var http=new HttpClient{BaseAddress=new Uri((Environment.GetEnvironmentVariable("TELRINOR_SERVER")??DefaultServer).TrimEnd('/')+"/")};
+  try{news.Content=await http.GetStringAsync("news.txt");}catch(Exception){news.Content="Die Nachrichten konnten nicht geladen werden. Der Update-Server ist nicht erreichbar.";}
+  string versionFile=Path.Combine(Game,"version.txt");string? installed=File.Exists(versionFile)?File.ReadAllText(versionFile).Trim():null;
+  try
+  {
+   status.Text="Suche nach Updates …";string version=(await http.GetStringAsync("version.txt")).Trim(),zip=Game+".zip.tmp",temp=Game+".tmp";
+   if(version!=installed)
+   {
+    Directory.CreateDirectory(Program.Home);using(var response=await http.GetAsync("game.zip",HttpCompletionOption.ResponseHeadersRead)){response.EnsureSuccessStatusCode();long length=response.Content.Headers.ContentLength??0,done=0;using var source=await response.Content.ReadAsStreamAsync();using var target=File.Create(zip);var buffer=new byte[81920];for(int n;(n=await source.ReadAsync(buffer,0,buffer.Length))>0;){await target.WriteAsync(buffer,0,n);done+=n;progress.Value=length>0?(int)(done*100/length):0;status.Text=$"Version {version} wird geladen: {done/1048576.0:0.0} von {length/1048576.0:0.0} MB";}}
+    status.Text=$"Version {version} wird installiert …";if(Directory.Exists(temp))Directory.Delete(temp,true);await Task.Run(()=>ZipFile.ExtractToDirectory(zip,temp));File.WriteAllText(Path.Combine(temp,"version.txt"),version);File.Delete(zip);
+    if(Directory.Exists(Game))Directory.Delete(Game,true);Directory.Move(temp,Game);installed=version;
+   }
+   progress.Value=100;status.Text=$"New Telrinor {installed} ist bereit.";
+  }
+  catch(Exception error){status.Text=installed==null?"Update fehlgeschlagen: "+error.Message:$"Update fehlgeschlagen – die installierte Version {installed} kann gespielt werden.";}
+  play.Enabled=installed!=null;
+  // The smoke test never starts the game: it leaves its marker when the game is ready and closes.
+  if(smokeTest){if(installed!=null)File.WriteAllText(Path.Combine(Environment.CurrentDirectory,"launcher-smoke-test.txt"),"LAUNCHER_SMOKE_PASSED version="+installed);Close();}
+ }
  protected override void OnResize(EventArgs e)
  {
   base.OnResize(e);var size=ClientSize;news.VisualScale=Scale(size);
