@@ -38,7 +38,7 @@ sealed class Launcher:Form
  /// </summary>
  public static Rectangle ScaledBounds(Size size,int x,int y,int width,int height){float scale=Scale(size),left=(size.Width-932*scale)/2,top=(size.Height-600*scale)/2;return Rectangle.FromLTRB((int)(left+x*scale),(int)(top+y*scale),(int)(left+(x+width)*scale),(int)(top+(y+height)*scale));}
  static float Scale(Size size)=>Math.Min(size.Width/932f,size.Height/600f);
- public void ApplyResolution(Size size)=>ClientSize=FitResolution(size,Screen.FromControl(this).WorkingArea.Size,SizeFromClientSize(Size.Empty));
+ public void ApplyResolution(Size size)=>ClientSize=FitResolution(size,Screen.FromControl(this).WorkingArea.Size,SizeFromClientSizeForCheck());
  public Size SizeFromClientSizeForCheck()=>SizeFromClientSize(Size.Empty);
  /// <summary>
  /// Loads the news, then brings the game up to date: a new version is downloaded and extracted beside

@@ -5,8 +5,9 @@ namespace CaldaZa.Tests;
 
 public class DisplayTests:IDisposable
 {
- public DisplayTests(){if(Directory.Exists(DisplaySettings.FilePath))Directory.Delete(DisplaySettings.FilePath);File.Delete(DisplaySettings.FilePath);}
- public void Dispose()=>new DisplayTests();
+ static void Clean(){if(Directory.Exists(DisplaySettings.FilePath))Directory.Delete(DisplaySettings.FilePath);File.Delete(DisplaySettings.FilePath);}
+ public DisplayTests()=>Clean();
+ public void Dispose()=>Clean();
  static string Saved=>File.ReadAllText(DisplaySettings.FilePath);
  [Fact] public void ReadTakesOnlyTheDisplaySectionAndFallsBack()
  {
