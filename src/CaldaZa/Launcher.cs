@@ -36,8 +36,8 @@ sealed class Launcher:Form
  /// Maps a rectangle of the 932×600 design into a client area of size, scaled uniformly by the
  /// smaller ratio and centred; edges are rounded down, so it never leaves the client area.
  /// </summary>
- public static Rectangle ScaledBounds(Size size,int x,int y,int width,int height){float scale=Scale(size),left=(size.Width-932*scale)/2,top=(size.Height-600*scale)/2;return Rectangle.FromLTRB((int)(left+x*scale),(int)(top+y*scale),(int)(left+(x+width)*scale),(int)(top+(y+height)*scale));}
- static float Scale(Size size)=>Math.Min(size.Width/932f,size.Height/600f);
+ public static Rectangle ScaledBounds(Size size,int x,int y,int width,int height){float scale=DesignScale(size),left=(size.Width-932*scale)/2,top=(size.Height-600*scale)/2;return Rectangle.FromLTRB((int)(left+x*scale),(int)(top+y*scale),(int)(left+(x+width)*scale),(int)(top+(y+height)*scale));}
+ static float DesignScale(Size size)=>Math.Min(size.Width/932f,size.Height/600f);
  public void ApplyResolution(Size size)=>ClientSize=FitResolution(size,Screen.FromControl(this).WorkingArea.Size,SizeFromClientSizeForCheck());
  public Size SizeFromClientSizeForCheck()=>SizeFromClientSize(Size.Empty);
  /// <summary>
@@ -68,7 +68,7 @@ sealed class Launcher:Form
  }
  protected override void OnResize(EventArgs e)
  {
-  base.OnResize(e);var size=ClientSize;news.VisualScale=Scale(size);
+  base.OnResize(e);var size=ClientSize;news.VisualScale=DesignScale(size);
   news.Bounds=ScaledBounds(size,408,126,500,310);progress.Bounds=ScaledBounds(size,428,452,460,12);status.Bounds=ScaledBounds(size,428,473,460,36);play.Bounds=ScaledBounds(size,658,516,250,60);options.Bounds=ScaledBounds(size,24,502,160,38);
  }
 }
